@@ -419,9 +419,7 @@ namespace OnlineGame
                     roll = MainPage.rnd.NextDouble();
                     if (this is AttackerAI)
                     {
-                        // This magical branch checks pDefenseChange, not mDefenseChange, before
-                        // the attacker buffs itself.
-                        if ((roll < 0.5) && pDefenseChange <= 0)
+                        if ((roll < 0.5) && mDefenseChange <= 0)
                             retString = MainPage.UseSkill(MainPage.skillList[bestDef], this, this);
                         else
                             retString = MainPage.DefendCommand(this);

@@ -1559,7 +1559,7 @@ namespace OnlineGame
                 String itemString = ItemListBox.SelectedValue.ToString();
                 if (!mapMode)
                 {
-                    ItemComboBox.SelectedValue = ItemListBox.SelectedValue;
+                    ItemComboBox.SelectedValue = itemString.Substring(itemString.IndexOf(' ') + 1);
                 }
                 // List entries look like "(2) Potion", so the name is the text after the first
                 // space. Item names may contain spaces, but the quantity prefix must not.

@@ -141,8 +141,12 @@ namespace OnlineGame
 
 		void exitButton_MouseLeftButtonUp( object sender, MouseEventArgs e )
 		{
+			// In a game the button reads "Main menu": back to the demo, with the menu still shown.
 			if ( game.demo_mode == false )
 			{
+				game.LoadDemo();
+				startButton_Text.Text = "Start";
+				exitButton_Text.Text = "Exit";
 			}
 			else
 			{
@@ -211,9 +215,6 @@ namespace OnlineGame
 
 		void gameLoop_Update( TimeSpan ElapsedTime )
 		{
-			// The exit button text is overwritten every frame with the brick count.
-			exitButton_Text.Text = (Brick.brick_count).ToString();
-
 			// game pause
 			if ( ( KeyMgr.Down( Key.P ) || KeyMgr.Down( Key.Escape ) ) && pause == false )
 			{

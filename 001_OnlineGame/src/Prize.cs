@@ -3,8 +3,8 @@ using Physics;
 namespace OnlineGame
 {
     /// <summary>
-    /// Falling bonus whose type is chosen at random when it is built, applied when it touches a
-    /// brick-class object.
+    /// Falling bonus whose type is chosen at random when it is built, applied when the paddle
+    /// catches it.
     /// </summary>
     public class Prize : Circle
     {
@@ -64,15 +64,15 @@ namespace OnlineGame
 
         public override void ResolveTile(double x, double y, double oH, double oV)
         {
-            // Bounds and other prizes are ignored, so prizes pass through them; only bricks push a
-            // prize back.
+            // Bounds, bricks and other prizes are ignored, so prizes pass through them; only the
+            // paddle stops a prize.
             switch ((WorldObj)StatObj.Obj)
             {
                 case WorldObj.bound:
                 case WorldObj.prize:
                     break;
 
-                case WorldObj.brick:
+                case WorldObj.BIT:
                     ProjCircleFull(x, y, oH, oV);
                     break;
             }
@@ -93,9 +93,8 @@ namespace OnlineGame
         {
             World.ShowParticles((int)pos.x, (int)pos.y, StatObj.color_r, StatObj.color_g, StatObj.color_b);
 
-            // Bonuses apply only when the object hit counts as a brick, which is how the paddle is
-            // reached.
-            if (StatObj.Obj == WorldObj.brick)
+            // Bonuses apply only when the object hit is the paddle.
+            if (StatObj.Obj == WorldObj.BIT)
             {
                 game.score += 5;
                 if (type == PrizeType.big_bit) StatObj.OnAction(1);

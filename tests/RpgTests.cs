@@ -136,5 +136,149 @@ namespace Tests
                 Assert.Equal(2, Count(s.WaitFor("Aria finds 3 coins!"), "Aria earns"));
             }
         }
+        [Fact]
+        public void CombatCommandsTargetsAndALostFight()
+        {
+            using (RpgSession s = new RpgSession())
+            {
+                s.NewCharacter("Aria", 2);
+                s.Host.Invoke(() => MainPage.playerCharacter.AddItem(MainPage.playerCharacter.GetItemWithName("Bomb"), 1));
+                s.Rolls(0.1, 0.75);
+                s.Run("click SearchButton");
+                s.WaitFor("You encounter a Rat and a Goblin!");
+                Assert.Contains("MainCompCombatNameLabel: Rat", s.Screen());
+                Assert.Contains("MainCompCombatNameLabel: Goblin", s.Run("click SubCompACombatPortrait", "show"));
+
+                s.Act("Aria", "DefendButton");
+                s.WaitFor("Aria is defending!");
+                // Picking the item in the inventory picks it for the Item command too.
+                Assert.Contains("ItemComboBox: {Bomb} selected: Bomb", s.Run("pick ItemListBox 0", "show"));
+                s.Act("Aria", "ItemButton");
+                s.WaitFor("The Bomb deals");
+                Assert.Contains("on Goblin.", s.Screen());
+                s.Rolls(0.0);
+                s.Act("Aria", "RunButton");
+                s.WaitFor("You ran away!");
+                s.WaitFor("[MapGrid]");
+
+                s.Rolls(0.1, 0.99);
+                s.Run("click SearchButton");
+                s.WaitFor("You encounter a Dragon!");
+                string screen = s.WaitFor("You lose...");
+                Assert.DoesNotContain("You win!", screen);
+                Assert.Contains("HealthValueLabel: 30 / 30", s.WaitFor("[MapGrid]"));
+            }
+        }
+
+        [Fact]
+        public void FiveHundredExperienceRaisesTheLevel()
+        {
+            using (RpgSession s = new RpgSession())
+            {
+                s.NewCharacter("Aria", 2);
+                s.Host.Invoke(() => MainPage.playerCharacter.AddExperience(450));
+                s.Rolls(0.1, 0.1);
+                s.Run("click SearchButton");
+                s.FightToTheEnd("Aria");
+                string screen = s.WaitFor("Aria is now level 2!");
+                Assert.Contains("Faith increases by 2.", screen);
+                Assert.Contains("Aria learns Cure!", screen);
+                screen = s.WaitFor("LevelLabel: Level 2");
+                Assert.Contains("FthValueLabel: 20", screen);
+                Assert.Contains("ExperienceValueLabel: 50", screen);
+            }
+        }
+
+        [Fact]
+        public void SkillOutOfCombatUsesMagic()
+        {
+            using (RpgSession s = new RpgSession())
+            {
+                s.NewCharacter("Aria", 2);
+                string screen = s.Run("pick CharacterSkillComboBox 0", "click CharacterUseSkillButton", "show");
+                Assert.Contains("Aria is using Heal on Aria.", screen);
+                Assert.Contains("MagicValueLabel: 13 / 19", screen);
+                s.Run("click CharacterUseSkillButton", "click CharacterUseSkillButton", "click CharacterUseSkillButton");
+                Assert.Contains("You do not have enough magic to use Heal", s.Screen());
+            }
+        }
+
+        [Fact]
+        public void ShopBuysAndSellsAgainstTheCoins()
+        {
+            using (RpgSession s = new RpgSession())
+            {
+                s.NewCharacter("Aria", 0);
+                WalkToShop(s);
+                string screen = s.Screen();
+                Assert.Contains("NPCNameLabel: Merchant", screen);
+                Assert.Contains("NPCEventDialogBox: Welcome traveller!", screen);
+
+                screen = s.Run("click NPCEventBuyButton", "pick NPCShopItemsListBox 0", "show");
+                Assert.Contains("NPCShopCostValue: 15", screen);
+                screen = s.Run("click NPCShopBuySellButton", "show");
+                Assert.Contains("Purchased Potion.", screen);
+                Assert.Contains("PlayerCurrencyValue: 35", screen);
+                screen = s.Run("click NPCShopEquipmentTab", "pick NPCShopEquipmentListBox 1", "click NPCShopBuySellButton", "show");
+                Assert.Contains("You can't afford to purchase Great Axe.", screen);
+                Assert.Contains("PlayerCurrencyValue: 35", screen);
+
+                s.Run("click NPCShopExitButton", "click NPCEventSellButton");
+                screen = s.Run("click NPCShopItemTab", "pick NPCShopItemsListBox 0", "click NPCShopBuySellButton", "show");
+                Assert.Contains("You sold Potion for 10 coins.", screen);
+                Assert.Contains("PlayerCurrencyValue: 45", screen);
+                Assert.Contains("NPCShopItemsListBox: {} selected:", screen);
+                screen = s.Run("click NPCShopEquipmentTab", "pick NPCShopEquipmentListBox 0", "click NPCShopBuySellButton", "show");
+                Assert.Contains("You sold Short Sword for 20 coins.", screen);
+                Assert.Contains("DamageValueLabel: 1 - 4", screen);
+                s.Run("click NPCShopExitButton", "click NPCEventButton");
+                Assert.Contains("[MapGrid]", s.Screen());
+            }
+        }
+
+        [Fact]
+        public void InventoryUsesEquipsAndDrops()
+        {
+            using (RpgSession s = new RpgSession())
+            {
+                s.NewCharacter("Aria", 0);
+                WalkToShop(s);
+                s.Run("click NPCEventBuyButton", "pick NPCShopItemsListBox 0", "click NPCShopBuySellButton",
+                    "pick NPCShopItemsListBox 1", "click NPCShopBuySellButton", "click NPCShopExitButton", "click NPCEventButton");
+                Assert.Contains("ItemListBox: {(1) Potion | (1) Bomb}", s.Screen());
+
+                string screen = s.Run("pick ItemListBox 0", "click UseItemInventoryButton", "show");
+                Assert.Contains("Aria uses Potion. / Potion restores", screen);
+                Assert.Contains("ItemListBox: {(1) Bomb}", screen);
+                screen = s.Run("pick ItemListBox 0", "click DropItemButton", "show");
+                Assert.Contains("Dropped a Bomb", screen);
+                Assert.Contains("ItemListBox: {} selected:", screen);
+
+                screen = s.Run("click EquipmentTab", "pick EquipmentListBox 0", "show");
+                Assert.Contains("UseItemInventoryButton: (Unequip)", screen);
+                screen = s.Run("click UseItemInventoryButton", "show");
+                Assert.Contains("(1) Short Sword", screen);
+                Assert.Contains("DamageValueLabel: 1 - 4", screen);
+                screen = s.Run("pick EquipmentListBox 0", "click UseItemInventoryButton", "show");
+                Assert.Contains("(1)(E) Short Sword", screen);
+                Assert.Contains("DamageValueLabel: 3 - 7", screen);
+                screen = s.Run("pick EquipmentListBox 0", "click DropItemButton", "show");
+                Assert.Contains("You can't drop an equipped item", screen);
+            }
+        }
+
+        [Fact]
+        public void ChatShowsTypedText()
+        {
+            using (RpgSession s = new RpgSession())
+            {
+                s.NewCharacter("Aria", 0);
+                string screen = s.Run("type ChatBox hello there", "key ChatBox Enter", "type ChatBox and again",
+                    "click ChatSendButton", "show");
+                Assert.Contains("-: hello there", screen);
+                Assert.Contains("-: and again", screen);
+                Assert.Contains("ChatBox: \n", screen.Replace("\r", ""));
+            }
+        }
     }
 }

@@ -308,6 +308,7 @@ namespace SilverlightHost
 
         public void Dispose()
         {
+            Invoke(CompositionTarget.Clear);
             stop.Cancel();
         }
     }

@@ -89,6 +89,8 @@ namespace System.Windows.Media
     {
         public static event EventHandler Rendering;
         internal static void RaiseRendering() { if (Rendering != null) Rendering(null, EventArgs.Empty); }
+        // The plug-in's end ends its frames.
+        internal static void Clear() { Rendering = null; }
     }
 }
 

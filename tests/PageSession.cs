@@ -64,7 +64,7 @@ namespace Tests
         {
             WaitForDemo();
             Host.Execute("click startButton");
-            WaitUntil(g => !g.loading && !g.demo_mode, "the level to load");
+            WaitUntil(g => !g.loading && !g.demo_mode && Bricks(g.world).All(b => b.geombrush != null), "the level to load and play");
         }
 
         public static List<T> Items<T>(WorldItem first) where T : WorldItem

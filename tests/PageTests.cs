@@ -72,7 +72,7 @@ namespace Tests
                 {
                     s.Host.Invoke(() => PageSession.Bricks(s.Game.world).ForEach(b => b.TakeAwayAllLife()));
                     s.WaitUntil(g => Page.lvl_text == "LEVEL " + level, "level " + level);
-                    s.WaitUntil(g => !g.loading, "level " + level + " to load");
+                    s.WaitUntil(g => !g.loading && PageSession.Bricks(g.world).All(b => b.geombrush != null), "level " + level + " to play");
                 }
                 s.Host.Invoke(() => PageSession.Bricks(s.Game.world).ForEach(b => b.TakeAwayAllLife()));
                 s.WaitUntil(g => g.demo_mode, "the demo after the last level");
@@ -114,10 +114,8 @@ namespace Tests
                     s.WaitUntil(g => PageSession.Items<Ball>(g.world.DynamicObjects).Any(b => b.pos.y == 523 && b.pos.x == 400), "a ball on the paddle");
                     s.Host.Execute("click gamecanvas");
                     s.Host.MouseMove(60, 300);
-                    int left = life;
-                    s.WaitUntil(g => g.life_count == left || g.demo_mode, "the ball to be lost", 30);
-                    if (life > 0)
-                        Assert.StartsWith("life " + life, s.Text("livecount"));
+                    string shown = "life " + life + " ";
+                    s.WaitUntil(g => ((TextBlock)s.Page.FindName("livecount")).Text.StartsWith(shown) || g.demo_mode, "the ball to be lost", 30);
                 }
                 s.WaitUntil(g => g.demo_mode, "the demo");
             }

@@ -13,8 +13,6 @@ namespace Tests
         // Rolls that keep each step free of random encounters.
         private static readonly double[] Calm = { 0.99, 0.99, 0.99, 0.99, 0.99, 0.99, 0.99, 0.99, 0.99, 0.99, 0.99, 0.99 };
 
-        private static int Count(string screen, string text) { return RpgSession.Count(screen, text); }
-
         private static void WalkToShop(RpgSession s)
         {
             s.Rolls(Calm);
@@ -131,9 +129,9 @@ namespace Tests
                 s.Rolls(0.1, 0.1);
                 s.Run("click SearchButton");
                 s.WaitFor("Aria's turn!");
-                Assert.Equal(1, Count(s.Screen(), "You win!"));
+                Assert.Equal(1, RpgSession.Count(s.Screen(), "You win!"));
                 s.FightToTheEnd("Aria");
-                Assert.Equal(2, Count(s.WaitFor("Aria finds 3 coins!"), "Aria earns"));
+                Assert.Equal(2, RpgSession.Count(s.WaitFor("Aria finds 3 coins!"), "Aria earns"));
             }
         }
         [Fact]

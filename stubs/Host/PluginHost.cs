@@ -190,12 +190,17 @@ namespace SilverlightHost
                 }
                 else
                 {
-                    for (UIElement e = element; e != null; e = e.VisualParent)
-                        e.RaiseMouseLeftButtonDown(new MouseButtonEventArgs(mouse));
-                    for (UIElement e = element; e != null; e = e.VisualParent)
-                        e.RaiseMouseLeftButtonUp(new MouseButtonEventArgs(mouse));
+                    Bubble(element, e => e.RaiseMouseLeftButtonDown(new MouseButtonEventArgs(mouse)));
+                    Bubble(element, e => e.RaiseMouseLeftButtonUp(new MouseButtonEventArgs(mouse)));
                 }
             });
+        }
+
+        // Input events go to the element, then to each element that holds it, up to the root.
+        private static void Bubble(UIElement element, Action<UIElement> raise)
+        {
+            for (UIElement e = element; e != null; e = e.VisualParent)
+                raise(e);
         }
 
         public void MouseMove(double x, double y)
@@ -214,13 +219,8 @@ namespace SilverlightHost
         {
             Do(() =>
             {
-                for (UIElement e = element; e != null; e = e.VisualParent)
-                    e.RaiseKeyDown(new KeyEventArgs(key));
-                afterFrames.Add(new KeyValuePair<int, Action>(2, () =>
-                {
-                    for (UIElement e = element; e != null; e = e.VisualParent)
-                        e.RaiseKeyUp(new KeyEventArgs(key));
-                }));
+                Bubble(element, e => e.RaiseKeyDown(new KeyEventArgs(key)));
+                afterFrames.Add(new KeyValuePair<int, Action>(2, () => Bubble(element, e => e.RaiseKeyUp(new KeyEventArgs(key)))));
             });
         }
 

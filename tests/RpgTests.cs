@@ -69,8 +69,11 @@ namespace Tests
         public void LoadBringsTheCharacterBackOntoItsMap()
         {
             using (RpgSession s = new RpgSession())
-            {
                 s.NewCharacter("Aria", 1);
+            // Loaded with no step between, the character stands where it was created.
+            using (RpgSession s = new RpgSession(keepSave: true))
+            {
+                Assert.Contains("CharacterMapIcon: Images/hero1.png row 5 column 7", s.Run("click LoadCharacterButton", "show"));
                 s.Rolls(Calm);
                 s.Run("click MoveEastButton", "click MoveSouthButton");
             }

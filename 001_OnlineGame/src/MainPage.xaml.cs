@@ -1849,10 +1849,10 @@ namespace OnlineGame
                 if (createdCharacter != null)
                 {
                     playerCharacter = createdCharacter;
-                    SavePlayerCharacter();
                     NewCharacterGrid.Visibility = Visibility.Collapsed;
                     UpdateCharacterGrid();
                     UpdateMapView();
+                    SavePlayerCharacter();
                 }
 
             }

@@ -129,7 +129,8 @@ namespace SilverlightHost
 
         /// <summary>
         /// One line of input: click NAME, type NAME TEXT, pick NAME INDEX, key NAME KEY,
-        /// mouse X Y, wait MS or show. Returns what it prints.
+        /// mouse X Y, wait MS or show. Returns what it prints. The first four act only on an
+        /// element that a user can reach (see Unreachable).
         /// </summary>
         public string Execute(string line)
         {
@@ -153,6 +154,9 @@ namespace SilverlightHost
             UIElement element = Invoke(() => Root.FindName(words[1]) as UIElement);
             if (element == null)
                 return "no element " + words[1] + "\n";
+            string unreachable = Invoke(() => Unreachable(element));
+            if (unreachable != null)
+                return words[1] + unreachable + "\n";
             switch (words[0])
             {
                 case "click":
@@ -194,6 +198,25 @@ namespace SilverlightHost
                     Bubble(element, e => e.RaiseMouseLeftButtonUp(new MouseButtonEventArgs(mouse)));
                 }
             });
+        }
+
+        /// <summary>
+        /// Why a user cannot reach the element, or null when it can: the element and each element
+        /// that holds it are shown as Screen decides (a tab's header while its TabControl is), and
+        /// every control among them is enabled.
+        /// </summary>
+        private string Unreachable(UIElement element)
+        {
+            string why = null;
+            for (UIElement e = element; e != Root; e = e.VisualParent)
+            {
+                if (e.Visibility == Visibility.Collapsed || e.VisualParent == null
+                    || !(Children(e.VisualParent).Contains(e) || e == element && e is TabItem))
+                    return " is not visible";
+                if (e is Control && !((Control)e).IsEnabled)
+                    why = " is disabled";
+            }
+            return why;
         }
 
         // Input events go to the element, then to each element that holds it, up to the root.

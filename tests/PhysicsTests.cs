@@ -94,6 +94,38 @@ namespace Tests
             Circle near = Ball(level, 160, 220, 4, 0);
             near.CollideVsTile(brick);
             Assert.Equal(-4, System.Math.Round(near.pos.x - near.oldpos.x, 6));
+
+            // Stretched, the cell and its brick take each axis' own factor.
+            level.Stretch(2, 3);
+            Assert.Equal(780, cell.Ymax);
+            Assert.Equal(660, brick.pos.y);
+            Assert.Equal(380, brick.pos.x);
+        }
+
+        [Fact]
+        public void AnObjectOnTheSharedEdgeOfTwoCellsIsKeptOnce()
+        {
+            World level = new World();
+            World left = new World();
+            left.SetSize(0, 0, 100, 100);
+            World right = new World();
+            right.SetSize(100, 0, 200, 100);
+            level.Add(left);
+            level.Add(right);
+
+            AABB tile = new AABB();
+            tile.pos.x = 100;
+            tile.pos.y = 50;
+            level.AddStaticObjToCell(tile);
+            AABB ornament = new AABB();
+            ornament.pos.x = 100;
+            ornament.pos.y = 60;
+            level.AddOrnamentObjToCell(ornament);
+
+            Assert.Same(tile, left.StaticObjects);
+            Assert.Same(ornament, left.OrnamentObjects);
+            Assert.Null(right.StaticObjects);
+            Assert.Null(right.OrnamentObjects);
         }
 
         [Fact]

@@ -362,8 +362,8 @@ namespace Physics
     }
 
     /// <summary>
-    /// Child objects and cells are scaled by kx on both axes, so only the bounds of this world use
-    /// ky; with kx = 2 and ky = 3, Ymax is tripled but an object's y is doubled.
+    /// Bounds, objects and nested cells are all scaled by kx horizontally and ky vertically, so
+    /// they keep matching the bounds of their world.
     /// </summary>
     public virtual void Stretch(double kx, double ky)
     {
@@ -373,17 +373,17 @@ namespace Physics
       this.Ymax *= ky;
       // TemporaryObjects and Particles2 are not scaled here.
       if (StaticObjects != null)
-        StaticObjects.Stretch(kx, kx);
+        StaticObjects.Stretch(kx, ky);
       if (OrnamentObjects != null)
-        OrnamentObjects.Stretch(kx, kx);
+        OrnamentObjects.Stretch(kx, ky);
       if (DynamicObjects != null)
-        DynamicObjects.Stretch(kx, kx);
+        DynamicObjects.Stretch(kx, ky);
       if (Particles != null)
-        Particles.Stretch(kx, kx);
+        Particles.Stretch(kx, ky);
       if (Cells != null)
-        Cells.Stretch(kx, kx);
+        Cells.Stretch(kx, ky);
       foreach (World item in this)
-        item.Stretch(kx, kx);
+        item.Stretch(kx, ky);
     }
 
     /// <summary>
@@ -425,7 +425,8 @@ namespace Physics
 
     /// <summary>
     /// The object is kept by the first world whose bounds hold it, edges included; if it lies
-    /// outside, each child is tried, and an object no world contains is dropped.
+    /// outside, the children are tried until one takes it, so an object on the shared edge of two
+    /// cells is kept once, and an object no world contains is dropped.
     /// </summary>
     public virtual void AddOrnamentObjToCell(WorldItem Object)
     {
@@ -440,8 +441,12 @@ namespace Physics
           OrnamentObjects.Add(Object);
       }
       else
+      {
+        World before = Object.World;
         foreach (World item in this)
-          item.AddOrnamentObjToCell(Object);
+          if (Object.World == before)
+            item.AddOrnamentObjToCell(Object);
+      }
     }
 
     public virtual void AddStaticObjToCell(WorldItem Object)
@@ -455,8 +460,12 @@ namespace Physics
           StaticObjects.Add(Object);
       }
       else
+      {
+        World before = Object.World;
         foreach (World item in this)
-          item.AddStaticObjToCell(Object);
+          if (Object.World == before)
+            item.AddStaticObjToCell(Object);
+      }
     }
 
     public virtual void Update(System.TimeSpan time, System.TimeSpan elapsedTime)

@@ -47,9 +47,9 @@ namespace Physics
         }
 
         /// <summary>
-        /// Shared by every instance: incremented on construction and Show, decremented by Hide and
-        /// Destroy, so it is only a running tally and Destroy on an already hidden item lowers it
-        /// twice.
+        /// Shared by every instance: incremented on construction and Show, decremented by Hide,
+        /// which Destroy calls, so it is only a running tally and Destroy on an already hidden item
+        /// lowers it again.
         /// </summary>
         public static int VisibleItems = 0;
 
@@ -191,7 +191,6 @@ namespace Physics
         /// </summary>
         public virtual void Destroy()
         {
-            VisibleItems--;
             OnDestroy();
             foreach (WorldItem childItem in this)
                 childItem.Destroy();

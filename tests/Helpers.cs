@@ -19,6 +19,9 @@ namespace Tests
     {
         public readonly PluginHost Host;
 
+        // What the program threw at App's UnhandledException, which reports it and goes on.
+        public readonly List<Exception> Errors = new List<Exception>();
+
         public RpgSession(bool keepSave = false)
         {
             if (!keepSave)
@@ -29,6 +32,7 @@ namespace Tests
             }
             Host = new PluginHost(5);
             Host.Start(() => new OnlineGame.App());
+            Host.Invoke(() => System.Windows.Application.Current.UnhandledException += (sender, e) => Errors.Add(e.ExceptionObject));
         }
 
         public string Run(params string[] lines)

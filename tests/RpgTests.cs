@@ -135,6 +135,12 @@ namespace Tests
                 Assert.Equal(1, RpgSession.Count(s.Screen(), "You win!"));
                 s.FightToTheEnd("Aria");
                 Assert.Equal(2, RpgSession.Count(s.WaitFor("Aria finds 3 coins!"), "Aria earns"));
+
+                // A roll past the total of the map's encounter chances starts no fight.
+                s.Host.Invoke(() => { Encounter[] list = MainPage.currentMap.GetEncounterList(); list[4] = new Encounter(list[4].GetOpponentList(), 0); });
+                s.Rolls(0.1, 0.95);
+                Assert.Contains("[MapGrid]", s.Run("click SearchButton", "show"));
+                Assert.Empty(s.Errors);
             }
         }
         [Fact]
@@ -157,6 +163,7 @@ namespace Tests
                 s.Act("Aria", "ItemButton");
                 s.WaitFor("The Bomb deals");
                 Assert.Contains("on Goblin.", s.Screen());
+                Assert.Contains("ItemQuantityLabel: 0", s.Screen());
                 s.Rolls(0.0);
                 s.Act("Aria", "RunButton");
                 s.WaitFor("You ran away!");
@@ -229,6 +236,8 @@ namespace Tests
                 Assert.Contains("You sold Potion for 10 coins.", screen);
                 Assert.Contains("PlayerCurrencyValue: 45", screen);
                 Assert.Contains("NPCShopItemsListBox: {} selected:", screen);
+                s.Run("click NPCShopBuySellButton");
+                Assert.Empty(s.Errors);
                 screen = s.Run("click NPCShopEquipmentTab", "pick NPCShopEquipmentListBox 0", "click NPCShopBuySellButton", "show");
                 Assert.Contains("You sold Short Sword for 20 coins.", screen);
                 Assert.Contains("DamageValueLabel: 1 - 4", screen);
@@ -255,7 +264,11 @@ namespace Tests
                 Assert.Contains("Dropped a Bomb", screen);
                 Assert.Contains("ItemListBox: {} selected:", screen);
 
-                screen = s.Run("click EquipmentTab", "pick EquipmentListBox 0", "show");
+                // With no row selected, the tab and the Use Item and Equip buttons do nothing.
+                screen = s.Run("click UseItemInventoryButton", "click EquipmentTab", "click UseItemInventoryButton", "show");
+                Assert.Contains("UseItemInventoryButton: (Equip)", screen);
+                Assert.Empty(s.Errors);
+                screen = s.Run("pick EquipmentListBox 0", "show");
                 Assert.Contains("UseItemInventoryButton: (Unequip)", screen);
                 screen = s.Run("click UseItemInventoryButton", "show");
                 Assert.Contains("(1) Short Sword", screen);

@@ -30,6 +30,21 @@ namespace Tests
         }
 
         [Fact]
+        public void AHealerWithNoMagicLeftStillActsForAHurtTeammate()
+        {
+            MainPage.skillList = new[] { new Skill("Heal", 6, true, false, true, 20, true, 0, 0, 0) };
+            HealerAI shaman = new HealerAI("Shaman", 10, 10, 10, 10, 10, 10, 0);
+            shaman.AddSkill("Heal");
+            shaman.SetCurrentMagic(0);
+            HealerAI rat = new HealerAI("Rat", 10, 10, 10, 10, 10, 10, 0);
+            rat.SetCurrentHealth(1);
+            MainPage.compTeam = new AICharacter[] { shaman, rat };
+            MainPage.rnd = new ScriptedRandom(new[] { 0.0, 0.1, 0.9 });
+
+            Assert.Equal("Shaman is defending!", shaman.MakeMove());
+        }
+
+        [Fact]
         public void ItemsThatHarmAreUsedOnTheOpponent()
         {
             Assert.True(new Item("Potion", 10, true, false, true, 1, false, true, 30, 0, 0).IsBeneficial());

@@ -88,11 +88,12 @@ namespace OnlineGame
         }
 
         /// <summary>
-        /// Init builds a new brush and adds it to the canvas again, so calling it twice leaves two
-        /// brushes.
+        /// Init takes the old brush off the canvas and builds a new one, so calling it twice still
+        /// leaves one brush.
         /// </summary>
         public override void Init()
         {
+            canvas.Children.Remove(geombrush);
             geombrush = new OnlineGame.Drawing.Red8();
             geombrush.Size(6, 6);
             canvas.Children.Add(geombrush);

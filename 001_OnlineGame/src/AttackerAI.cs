@@ -74,7 +74,7 @@ namespace OnlineGame
                     }
                     else
                     {
-                        if (IsPoisoned() && useBestMove)
+                        if (IsPoisoned())
                         {
                             if (!useBestMove)
                                 useBestMove = RedetermineUseBestMove();

@@ -435,12 +435,16 @@ namespace OnlineGame
         }
 
         /// <summary>
-        /// Only hides the brushes. The trail circles and canvas children stay in place.
+        /// Hides the brushes and takes them and the trail circles off the canvas.
         /// </summary>
         public override void OnDestroy()
         {
             geombrush.Visibility = System.Windows.Visibility.Collapsed;
             geombrush_shadow.Visibility = System.Windows.Visibility.Collapsed;
+            canvas.Children.Remove(geombrush);
+            canvas.Children.Remove(geombrush_shadow);
+            foreach (CircleBrush trail in fire)
+                canvas.Children.Remove(trail);
         }
 
        

@@ -89,13 +89,16 @@ namespace OnlineGame
         {
             // A hidden prize is revealed when the brick is destroyed or hidden.
             if (prize != null) prize.Show();
-            geombrush.Visibility = System.Windows.Visibility.Collapsed;
+            // A brick erased before its first update has no brush yet.
+            if (geombrush != null)
+                geombrush.Visibility = System.Windows.Visibility.Collapsed;
         }
 
         public override void OnHide()
         {
             if (prize != null) prize.Show();
-            geombrush.Visibility = System.Windows.Visibility.Collapsed;
+            if (geombrush != null)
+                geombrush.Visibility = System.Windows.Visibility.Collapsed;
          
         }
 

@@ -25,6 +25,7 @@ namespace OnlineGame
         {
             this.game = game;
             this.canvas = canvas;
+            Obj = WorldObj.EXPLOSION;
 
             R = 5;
 

@@ -235,7 +235,9 @@ namespace OnlineGame
         private void DemoLoad()
         {
             Thread.Sleep(500);
-            loading = false;
+            // A level started meanwhile keeps loading until its own banner ends.
+            if (demo_mode)
+                loading = false;
         }
 
         private void OnDemoLoaded(string result)

@@ -169,7 +169,8 @@ namespace OnlineGame
                             }
                         }
 
-                        if (lowTeammate && useBestMove == true)
+                        // Without a usable heal skill the healer falls back to the moves below.
+                        if (lowTeammate && useBestMove == true && GetCompHealSkill() >= 0)
                         {
                             skillIndex = GetCompHealSkill();
 

@@ -609,8 +609,8 @@ namespace OnlineGame
                             String shopFileIn = tokenArray[6];
                             Uri shopFile = new Uri("GameData/Shops/" + shopFileIn, UriKind.RelativeOrAbsolute);
                             StreamReader shopReader = new StreamReader(Application.GetResourceStream(shopFile).Stream);
-                            Item[] itemInventory = null;
-                            Equipment[] equipmentInventory = null;
+                            Item[] itemInventory = new Item[0];
+                            Equipment[] equipmentInventory = new Equipment[0];
                             String shopInventoryLine = shopReader.ReadLine();
                             while (shopInventoryLine != null)
                             {
@@ -707,6 +707,7 @@ namespace OnlineGame
                 count++;
                 currentLine = reader.ReadLine();
             }
+            reader.Close();
             return count;
         }
 
@@ -1139,6 +1140,9 @@ namespace OnlineGame
        
         private void TriggerCombat(AICharacter[] encounterIn)
         {
+            // A roll past the map's total chance selects no encounter, and no fight starts.
+            if (encounterIn == null)
+                return;
             // Begin combat
             String encounterMessage = "You encounter a ";
             for (int i = 0; i < encounterIn.Length; i++)
@@ -1479,6 +1483,9 @@ namespace OnlineGame
 
         private void ItemComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            // Removing the selected item's name leaves nothing selected.
+            if (ItemComboBox.SelectedIndex < 0)
+                return;
             int thisItem = playerCharacter.GetItemWithName(ItemComboBox.SelectedValue.ToString());
             int itemQuantity = playerCharacter.GetItemQuantity(thisItem);
             ItemQuantityLabel.Text = itemQuantity.ToString();
@@ -1678,7 +1685,8 @@ namespace OnlineGame
         private void EquipmentTab_GotFocus(object sender, RoutedEventArgs e)
         {
             UseItemInventoryButton.Content = "Equip";
-            String equipmentString = EquipmentListBox.SelectedValue.ToString();
+            // With nothing selected the button stays on Equip.
+            String equipmentString = Convert.ToString(EquipmentListBox.SelectedValue);
             if (equipmentString.Contains("(E)"))
             {
                 UseItemInventoryButton.Content = "Unequip";
@@ -1697,7 +1705,8 @@ namespace OnlineGame
         private void UseItemInventoryButton_Click(object sender, RoutedEventArgs e)
         {
             String equipmentString = UseItemInventoryButton.Content.ToString();
-            if (equipmentString == "Use Item")
+            // With no row selected the button does nothing.
+            if (equipmentString == "Use Item" && ItemListBox.SelectedIndex >= 0)
             {
                 String tempString = ItemListBox.SelectedValue.ToString();
                 int thisItem = playerCharacter.GetItemWithName(tempString.Substring(tempString.IndexOf(' ') + 1));
@@ -1711,14 +1720,14 @@ namespace OnlineGame
                     AddMessageToChatBox(itemMessage, systemMessageColor);
                 }
             }
-            else if (equipmentString == "Equip")
+            else if (equipmentString == "Equip" && EquipmentListBox.SelectedIndex >= 0)
             {
                 String tempString = EquipmentListBox.SelectedValue.ToString();
                 int thisEquipment = playerCharacter.GetEquipmentWithName(tempString.Substring(tempString.IndexOf(' ') + 1));
                 Equipment equipmentReferenced = equipmentList[thisEquipment];
                 playerCharacter.Equip(equipmentReferenced);
             }
-            else if (equipmentString == "Unequip")
+            else if (equipmentString == "Unequip" && EquipmentListBox.SelectedIndex >= 0)
             {
                 String tempString = EquipmentListBox.SelectedValue.ToString();
                 int thisEquipment = playerCharacter.GetEquipmentWithName(tempString.Substring(tempString.IndexOf(' ') + 1));
@@ -2154,7 +2163,7 @@ namespace OnlineGame
             else if (NPCShopBuySellButton.Content.ToString() == "Sell")
             {
                 // Sell either the whole set, if equipment no longer in inventory, unequip
-                if (NPCShopTabControl.SelectedItem == NPCShopItemTab)
+                if (NPCShopTabControl.SelectedItem == NPCShopItemTab && NPCShopItemsListBox.SelectedIndex >= 0)
                 {
                     Item itemSelected = itemList[playerCharacter.GetItemWithName(NPCShopItemsListBox.SelectedValue.ToString())];
                     int itemCost = itemSelected.GetItemValue();
@@ -2176,7 +2185,7 @@ namespace OnlineGame
                         NPCShopItemDescription.Text = "You don't have that.";
                     }
                 }
-                else if (NPCShopTabControl.SelectedItem == NPCShopEquipmentTab)
+                else if (NPCShopTabControl.SelectedItem == NPCShopEquipmentTab && NPCShopEquipmentListBox.SelectedIndex >= 0)
                 {
                     Equipment equipmentSelected = equipmentList[playerCharacter.GetEquipmentWithName(NPCShopEquipmentListBox.SelectedValue.ToString())];
                     int equipCost = equipmentSelected.GetItemValue();
@@ -3316,7 +3325,6 @@ namespace OnlineGame
             // Process cover
             if (skillToUse.GetSkillName().Equals("Cover"))
             {
-                skillString += "\n" + caster.GetName() + " is using " + skillToUse.GetSkillName() + " on " + targetIn.GetName() + ".";
                 caster.SetCovering(true);
                 caster.SetCharacterCovered(targetIn);
                 targetIn.SetCoveredBy(caster);

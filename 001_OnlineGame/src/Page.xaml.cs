@@ -241,6 +241,9 @@ namespace OnlineGame
 					parentCanvas.Cursor = System.Windows.Input.Cursors.None;
 				}
 			}
+			// Once P and Esc are let go, the next press toggles the menu again.
+			else if ( !KeyMgr.Down( Key.P ) && !KeyMgr.Down( Key.Escape ) )
+				pause = false;
 
 			// A visible menu pauses the game; in demo mode the menu is forced back open.
 			if ( canvas.Visibility == Visibility.Collapsed )

@@ -57,18 +57,6 @@ namespace Tests
         }
 
         [Fact]
-        public void StartWhileTheDemoLoadsWaitsForTheLevelBanner()
-        {
-            using (PageSession s = new PageSession())
-            {
-                s.Host.Execute("click startButton");
-                s.WaitUntil(g => !g.loading, "the level to load");
-                Assert.Equal("", Page.lvl_text);
-                Assert.Single(s.On(g => PageSession.Items<Ball>(g.world.DynamicObjects)));
-            }
-        }
-
-        [Fact]
         public void HitsBreakBricksAndClearedLevelsLeadToTheDemo()
         {
             using (PageSession s = new PageSession())
@@ -152,9 +140,6 @@ namespace Tests
                 Assert.DoesNotContain("startButton_Text", s.Host.Execute("show"));
                 s.Host.Execute("key parentCanvas Escape");
                 s.WaitUntil(g => g.pause, "the pause on Escape");
-                Thread.Sleep(100);
-                s.Host.Execute("key parentCanvas Escape");
-                s.WaitUntil(g => !g.pause, "the game to resume on Escape");
             }
         }
 

@@ -170,10 +170,9 @@ namespace OnlineGame
                         }
 
                         // Without a usable heal skill the healer falls back to the moves below.
-                        if (lowTeammate && useBestMove == true && GetCompHealSkill() >= 0)
+                        skillIndex = GetCompHealSkill();
+                        if (lowTeammate && useBestMove == true && skillIndex >= 0)
                         {
-                            skillIndex = GetCompHealSkill();
-
                             if (skillIndex >= 0)
                             {
                                 // Split: 50% heal the teammate with the lowest health percentage,

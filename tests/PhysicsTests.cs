@@ -60,7 +60,7 @@ namespace Tests
         {
             World world = new World();
             world.SetSize(0, 0, 800, 600);
-            AABB paddle = Tile(world, 400, 550, 60, 19, WorldObj.BIT);
+            AABB paddle = Tile(world, 400, 550, 60, 19, WorldObj.bit);
             Circle ball = Ball(world, x, 525, 0, 6);
             ball.speed = 6;
 

@@ -221,7 +221,7 @@ namespace OnlineGame
 
         /// <summary>
         /// Shared handler for every collision axis. StatObj is the object hit: either the paddle
-        /// (BIT) or a tile.
+        /// (bit) or a tile.
         /// </summary>
         private void OnColision()
         {
@@ -230,7 +230,7 @@ namespace OnlineGame
             // horizontal offset glue_dx, until OnMouseLeftButtonUp releases it.
             if (glue_bit)
                 
-                if (StatObj.Obj == Physics.WorldObj.BIT)
+                if (StatObj.Obj == Physics.WorldObj.bit)
                 {
                     glue_on = true;
                     glue_dx = StatObj.pos.x - oldpos.x;
@@ -244,7 +244,7 @@ namespace OnlineGame
             // A new ball on its first paddle touch is launched at once instead of sticking.
             if (new_ball)
             {
-                if (StatObj.Obj == Physics.WorldObj.BIT)
+                if (StatObj.Obj == Physics.WorldObj.bit)
                 {
                     glue_dx = StatObj.pos.x - oldpos.x;
                      pos.x = oldpos.x = StatObj.pos.x - glue_dx;
@@ -280,10 +280,10 @@ namespace OnlineGame
             // reached after about 67 hits.
             speed += 0.03f;
             if (speed > 8) speed = 8;
-            if (StatObj.Obj == Physics.WorldObj.BIT) Game.PlaySound("data/sound.wma");
+            if (StatObj.Obj == Physics.WorldObj.bit) Game.PlaySound("data/sound.wma");
             
            
-            if (StatObj.Obj != Physics.WorldObj.BIT)
+            if (StatObj.Obj != Physics.WorldObj.bit)
             {
                 // The click sound plays only on hits that leave a brick alive. Fire balls play the
                 // explosion sound instead.
@@ -397,7 +397,7 @@ namespace OnlineGame
         {
             if (start_on==true)
             {
-                if (StatObj.Obj == Physics.WorldObj.BIT)
+                if (StatObj.Obj == Physics.WorldObj.bit)
          
                 {
                     // At the start the offset follows the paddle distance from x 400. For example,
@@ -412,7 +412,7 @@ namespace OnlineGame
             }
             if (glue_on == true)
             {
-                if (StatObj.Obj == Physics.WorldObj.BIT)
+                if (StatObj.Obj == Physics.WorldObj.bit)
                
                 {
                     pos.x = oldpos.x = StatObj.pos.x -glue_dx;
@@ -426,7 +426,7 @@ namespace OnlineGame
             // else.
             if (radiation_ball)
             {
-                if (StatObj.Obj == Physics.WorldObj.BIT)
+                if (StatObj.Obj == Physics.WorldObj.bit)
                     workoff = true;
                 else
                     workoff = false;
@@ -594,7 +594,7 @@ namespace OnlineGame
 
             if (glue_on == true)
             {
-                if (StatObj.Obj == Physics.WorldObj.BIT)
+                if (StatObj.Obj == Physics.WorldObj.bit)
                 {
                     glue_dx = StatObj.pos.x - oldpos.x;
                     pos.x = oldpos.x = StatObj.pos.x - glue_dx;
@@ -603,7 +603,7 @@ namespace OnlineGame
                 }
             }
 
-            if (StatObj.Obj != Physics.WorldObj.BIT)
+            if (StatObj.Obj != Physics.WorldObj.bit)
             {
                 // A demo hit only wears down bricks with more than 1 life, so it never destroys a
                 // brick.

@@ -8,7 +8,7 @@ using System.Windows.Media;
 namespace OnlineGame
 {
     /// <summary>
-    /// Paddle (BIT) with a flame jet at each end. It never loses life.
+    /// Paddle (bit) with a flame jet at each end. It never loses life.
     /// </summary>
     public class Bit: AABB
     {
@@ -31,7 +31,7 @@ namespace OnlineGame
 
         public Bit(Canvas canvas)
         {
-            Obj = WorldObj.BIT;
+            Obj = WorldObj.bit;
             this.canvas = canvas;
             int i;
 

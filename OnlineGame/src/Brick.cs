@@ -30,7 +30,7 @@ namespace OnlineGame
             this.world = world;
             XW = 24;
             YW = 12;
-            Obj = WorldObj.BRICK;
+            Obj = WorldObj.brick;
         }
 
         public Brick(Canvas canvas, World root, Game game)

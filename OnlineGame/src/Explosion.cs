@@ -18,14 +18,14 @@ namespace OnlineGame
         Game game;
 
         public Explosion(){
-            Obj = WorldObj.EXPLOSION;
+            Obj = WorldObj.explosion;
         }
 
         public Explosion(Canvas canvas, Game game)
         {
             this.game = game;
             this.canvas = canvas;
-            Obj = WorldObj.EXPLOSION;
+            Obj = WorldObj.explosion;
 
             R = 5;
 

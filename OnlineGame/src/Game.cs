@@ -277,14 +277,14 @@ namespace OnlineGame
             bit_cell.Ymax = bit_cell.Ymin + 150;
             world.AddCell(bit_cell);
             WorldItem dummy = null;
-            dummy = world.CreateObj(WorldObj.OBJECT_AABB);
+            dummy = world.CreateObj(WorldObj.aabb);
             dummy.pos.x = 10;
             dummy.pos.y = 10;
             dummy.XW = 10;
             dummy.YW = 10;
             
             bit_cell.AddStaticObj(dummy);
-            dummy = world.CreateObj(WorldObj.OBJECT_AABB);
+            dummy = world.CreateObj(WorldObj.aabb);
             dummy.pos.x = 10;
             dummy.pos.y = 10;
             dummy.XW = 10;

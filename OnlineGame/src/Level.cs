@@ -58,7 +58,7 @@ namespace OnlineGame
         public void AddItem(WorldItem item)
 		{
 
-            if (item.Obj != WorldObj.OBJECT_ORNAMENT)
+            if (item.Obj != WorldObj.ornament)
             {
                 if (cell == null)
                     AddStaticObj(item);
@@ -79,7 +79,7 @@ namespace OnlineGame
 		{
 			// A placeholder static object is added before any parsed items, like the ones each new
 			// cell receives.
-			dummy = CreateObj(WorldObj.OBJECT_AABB);
+			dummy = CreateObj(WorldObj.aabb);
             dummy.pos.x = 10;
             dummy.pos.y = 10;
 			dummy.XW = 10;
@@ -125,14 +125,14 @@ namespace OnlineGame
 	                            cell.Xmax = cell.Xmin + _width;
 	                            cell.Ymax = cell.Ymin + _height;
 
-                                dummy = CreateObj(WorldObj.OBJECT_AABB);
+                                dummy = CreateObj(WorldObj.aabb);
                                 dummy.pos.x = 10;
                                 dummy.pos.y = 10;
                                 dummy.XW = 10;
                                 dummy.YW = 10;
                                 cell.AddStaticObj(dummy);
 
-                                dummy = CreateObj(WorldObj.OBJECT_AABB);
+                                dummy = CreateObj(WorldObj.aabb);
                                 dummy.pos.x = 10;
                                 dummy.pos.y = 10;
                                 dummy.XW = 10;

@@ -72,7 +72,7 @@ namespace OnlineGame
                 case WorldObj.prize:
                     break;
 
-                case WorldObj.BIT:
+                case WorldObj.bit:
                     ProjCircleFull(x, y, oH, oV);
                     break;
             }
@@ -94,7 +94,7 @@ namespace OnlineGame
             World.ShowParticles((int)pos.x, (int)pos.y, StatObj.color_r, StatObj.color_g, StatObj.color_b);
 
             // Bonuses apply only when the object hit is the paddle.
-            if (StatObj.Obj == WorldObj.BIT)
+            if (StatObj.Obj == WorldObj.bit)
             {
                 game.score += 5;
                 if (type == PrizeType.big_bit) StatObj.OnAction(1);

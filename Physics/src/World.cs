@@ -14,12 +14,6 @@ namespace Physics
   bit = 8, 
   brick = 9, 
   explosion = 10,
-  // The names the game reads the same kinds by
-  OBJECT_AABB = aabb,
-  OBJECT_ORNAMENT = ornament,
-  BIT = bit,
-  BRICK = brick,
-  EXPLOSION = explosion,
   bound = 11,
   prize = 12
   }

@@ -25,10 +25,10 @@ namespace OnlineGame
         /// </summary>
         public void DetermineLevel()
         {
-            int strength = 0;
+            int levelPoints = 0;
 
-            strength += this.strength.stat + this.stamina.stat + this.agility.stat + this.intelligence.stat;
-            strength += this.faith.stat + this.persona.stat;
+            levelPoints += this.strength.stat + this.stamina.stat + this.agility.stat + this.intelligence.stat;
+            levelPoints += this.faith.stat + this.persona.stat;
 
             for (int i = 0; i < this.skillsKnown.Length; i++)
             {
@@ -36,13 +36,13 @@ namespace OnlineGame
                 {
                     // Assumes every known skill index has a non-null skillList entry.
                     if (MainPage.skillList[i].IsBeneficial())
-                        strength += 7;
+                        levelPoints += 7;
                     else
-                        strength += 15;
+                        levelPoints += 15;
                 }
             }
 
-            int newLevel = (strength / 30);
+            int newLevel = (levelPoints / 30);
             this.level = newLevel;
         }
 
@@ -159,7 +159,7 @@ namespace OnlineGame
 
         protected int GetCompMDefenseUpSkill()
         {
-            int bestMDefDown = -1;
+            int bestMDefUp = -1;
             float bestNum = 0;
 
             for (int i = 0; i < MainPage.skillList.Length; i++)
@@ -168,17 +168,17 @@ namespace OnlineGame
                 {
                     if (MainPage.skillList[i].GetMDefenseChange() > bestNum && CanUseSkill(i))
                     {
-                        bestMDefDown = i;
+                        bestMDefUp = i;
                         bestNum = MainPage.skillList[i].GetMDefenseChange();
                     }
                 }
             }
-            return bestMDefDown;
+            return bestMDefUp;
         }
 
         protected int GetCompMDefenseDownSkill()
         {
-            int bestMDefUp = -1;
+            int bestMDefDown = -1;
             float bestNum = 0;
 
             for (int i = 0; i < MainPage.skillList.Length; i++)
@@ -187,12 +187,12 @@ namespace OnlineGame
                 {
                     if (MainPage.skillList[i].GetMDefenseChange() < bestNum && CanUseSkill(i))
                     {
-                        bestMDefUp = i;
+                        bestMDefDown = i;
                         bestNum = MainPage.skillList[i].GetMDefenseChange();
                     }
                 }
             }
-            return bestMDefUp;
+            return bestMDefDown;
         }
 
         //ignores skill that remove poison when searching

@@ -90,8 +90,8 @@ namespace OnlineGame
 			
 			try
 			{
-	            StringReader e = new StringReader(world_xml);
-	            XmlReader reader = XmlReader.Create(e);
+	            StringReader xmlText = new StringReader(world_xml);
+	            XmlReader reader = XmlReader.Create(xmlText);
 	            while (reader.Read())
 	            {
 	                switch (reader.NodeType)

@@ -812,7 +812,7 @@ namespace OnlineGame
             try
             {
                 // Open and read the configuration file, format: name,itemValue,canBeUsedOutOfCombat,Damaging,Healing, amount,magic,
-                // canBeSoldBack, numValue, pDefenseChance, mDefense chance
+                // canBeSoldBack, numValue, pDefenseChange, mDefenseChange
                 Uri configURI = new Uri("GameData/Items.txt", UriKind.RelativeOrAbsolute);
                 StreamReader reader = new StreamReader(Application.GetResourceStream(configURI).Stream);
                 String currentLine = reader.ReadLine();
@@ -873,10 +873,10 @@ namespace OnlineGame
                         canBeSoldBackIn = true;
                     }
                     int numValueIn = Convert.ToInt32(tokenArray[8]);
-                    float pDefenseChance = Convert.ToSingle(tokenArray[9]);
-                    float mDefenseChance = Convert.ToSingle(tokenArray[10]);
+                    float pDefenseChange = Convert.ToSingle(tokenArray[9]);
+                    float mDefenseChange = Convert.ToSingle(tokenArray[10]);
                     itemList[i] = new Item(itemNameIn, itemValueIn, canBeUsedOutOfCombatIn,
-                                    damagingIn, healingIn, quantityIn, magicIn, canBeSoldBackIn, numValueIn, pDefenseChance, mDefenseChance);
+                                    damagingIn, healingIn, quantityIn, magicIn, canBeSoldBackIn, numValueIn, pDefenseChange, mDefenseChange);
                     // Finish up with this line each loop
                     currentLine = reader.ReadLine();
                     i++;
@@ -892,7 +892,7 @@ namespace OnlineGame
         {
             try
             {
-                // Open and read the configuration file, format: type,name,value,damage,speed,isTwoHanded
+                // Open and read the configuration file, format: type,name,value,minDamage,maxDamage,isTwoHanded
                 // Initialize with count of lines in the configuration file
                 Uri configURI = new Uri("GameData/Equipment.txt", UriKind.RelativeOrAbsolute);
                 StreamReader reader = new StreamReader(Application.GetResourceStream(configURI).Stream);
@@ -907,8 +907,8 @@ namespace OnlineGame
                     int valueIn = Convert.ToInt32(tokenArray[2]);
                     if (typeIn.Equals("Weapon"))
                     {
-                        int damageIn = Convert.ToInt32(tokenArray[3]);
-                        int speedIn = Convert.ToInt32(tokenArray[4]);
+                        int minDamageIn = Convert.ToInt32(tokenArray[3]);
+                        int maxDamageIn = Convert.ToInt32(tokenArray[4]);
                         Boolean isTwoHandedIn = false;
                         // Two-handed, by contrast, needs the exact lowercase text "true"; any
                         // other text means one-handed.
@@ -916,7 +916,7 @@ namespace OnlineGame
                         {
                             isTwoHandedIn = true;
                         }
-                        equipmentList[i] = new Weapon(nameIn, valueIn, damageIn, speedIn, isTwoHandedIn);
+                        equipmentList[i] = new Weapon(nameIn, valueIn, minDamageIn, maxDamageIn, isTwoHandedIn);
                     }
                     else if (typeIn.Equals("Armor"))
                     {
@@ -976,14 +976,14 @@ namespace OnlineGame
                     String[] tokenArray = currentLine.Split(',');
                     String skillNameIn = tokenArray[0];
                     int skillCostIn = Convert.ToInt32(tokenArray[1]);
-                    bool usableOutOfCombatIn;
+                    bool magicIn;
                     if (tokenArray[2] == "false")
                     {
-                        usableOutOfCombatIn = false;
+                        magicIn = false;
                     }
                     else
                     {
-                        usableOutOfCombatIn = true;
+                        magicIn = true;
                     }
                     bool damagingIn;
                     if (tokenArray[3] == "false")
@@ -1004,20 +1004,20 @@ namespace OnlineGame
                         healingIn = true;
                     }
                     int numValueIn = Convert.ToInt32(tokenArray[5]);
-                    bool magicIn;
+                    bool beneficialIn;
                     if (tokenArray[6] == "false")
                     {
-                        magicIn = false;
+                        beneficialIn = false;
                     }
                     else
                     {
-                        magicIn = true;
+                        beneficialIn = true;
                     }
                     int poisonEffectIn = Convert.ToInt32(tokenArray[7]);
                     float pDefenseChangeIn = Convert.ToSingle(tokenArray[8]);
                     float mDefenseChangeIn = Convert.ToSingle(tokenArray[9]);
-                    skillList[i] = new Skill(skillNameIn, skillCostIn, usableOutOfCombatIn, damagingIn, healingIn,
-                                numValueIn, magicIn, poisonEffectIn, pDefenseChangeIn, mDefenseChangeIn);
+                    skillList[i] = new Skill(skillNameIn, skillCostIn, magicIn, damagingIn, healingIn,
+                                numValueIn, beneficialIn, poisonEffectIn, pDefenseChangeIn, mDefenseChangeIn);
                     // Finish up with this line each loop
                     currentLine = reader.ReadLine();
                     i++;
@@ -1704,9 +1704,9 @@ namespace OnlineGame
 
         private void UseItemInventoryButton_Click(object sender, RoutedEventArgs e)
         {
-            String equipmentString = UseItemInventoryButton.Content.ToString();
+            String inventoryCommand = UseItemInventoryButton.Content.ToString();
             // With no row selected the button does nothing.
-            if (equipmentString == "Use Item" && ItemListBox.SelectedIndex >= 0)
+            if (inventoryCommand == "Use Item" && ItemListBox.SelectedIndex >= 0)
             {
                 String tempString = ItemListBox.SelectedValue.ToString();
                 int thisItem = playerCharacter.GetItemWithName(tempString.Substring(tempString.IndexOf(' ') + 1));
@@ -1720,14 +1720,14 @@ namespace OnlineGame
                     AddMessageToChatBox(itemMessage, systemMessageColor);
                 }
             }
-            else if (equipmentString == "Equip" && EquipmentListBox.SelectedIndex >= 0)
+            else if (inventoryCommand == "Equip" && EquipmentListBox.SelectedIndex >= 0)
             {
                 String tempString = EquipmentListBox.SelectedValue.ToString();
                 int thisEquipment = playerCharacter.GetEquipmentWithName(tempString.Substring(tempString.IndexOf(' ') + 1));
                 Equipment equipmentReferenced = equipmentList[thisEquipment];
                 playerCharacter.Equip(equipmentReferenced);
             }
-            else if (equipmentString == "Unequip" && EquipmentListBox.SelectedIndex >= 0)
+            else if (inventoryCommand == "Unequip" && EquipmentListBox.SelectedIndex >= 0)
             {
                 String tempString = EquipmentListBox.SelectedValue.ToString();
                 int thisEquipment = playerCharacter.GetEquipmentWithName(tempString.Substring(tempString.IndexOf(' ') + 1));
@@ -3088,13 +3088,13 @@ namespace OnlineGame
                 }
                 else if (command == "S")
                 {
-                    int skillToUseString = playerCharacter.GetSkillWithName(SkillComboBox.SelectedValue.ToString());
-                    turnDoneMessage = SkillCommand(playerCharacter, skillToUseString);
+                    int skillToUse = playerCharacter.GetSkillWithName(SkillComboBox.SelectedValue.ToString());
+                    turnDoneMessage = SkillCommand(playerCharacter, skillToUse);
                 }
                 else if (command == "I")
                 {
-                    int itemToUseString = playerCharacter.GetItemWithName(ItemComboBox.SelectedValue.ToString());
-                    turnDoneMessage = ItemCommand(itemToUseString);
+                    int itemToUse = playerCharacter.GetItemWithName(ItemComboBox.SelectedValue.ToString());
+                    turnDoneMessage = ItemCommand(itemToUse);
                 }
                 else if (command == "D")
                 {

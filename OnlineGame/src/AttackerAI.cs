@@ -29,7 +29,7 @@ namespace OnlineGame
             covering = false;
             coveredBy = null;
 
-            skillsKnown = new bool[100];
+            skillsKnown = new bool[MainPage.maxSkills];
             for (int i = 0; i < skillsKnown.Length; i++)
             {
                 skillsKnown[i] = false;

@@ -33,7 +33,7 @@ namespace OnlineGame
             coveredBy = null;
             characterCovered = null;
 
-            skillsKnown = new bool[100];
+            skillsKnown = new bool[MainPage.maxSkills];
             for (int i = 0; i < skillsKnown.Length; i++)
             {
                 skillsKnown[i] = false;

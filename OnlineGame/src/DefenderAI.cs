@@ -30,8 +30,8 @@ namespace OnlineGame
             coveredBy = null;
             characterCovered = null;
 
-            // Sized to 100 rather than skillList.Length, so skill indices must stay below 100.
-            skillsKnown = new bool[100];
+            // Sized to maxSkills rather than skillList.Length, so skill indices must stay below it.
+            skillsKnown = new bool[MainPage.maxSkills];
             for (int i = 0; i < skillsKnown.Length; i++)
             {
                 skillsKnown[i] = false;

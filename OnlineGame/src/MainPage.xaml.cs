@@ -562,12 +562,12 @@ namespace OnlineGame
                     String mapLine = mapReader.ReadLine();
                     // Walkability is a fixed 15 × 10 grid, matching the 15 columns and 10 rows of
                     // the map view. Any character other than X is walkable.
-                    bool[,] moveableArray = new bool[15,10];
+                    bool[,] moveableArray = new bool[GameMap.MAP_WIDTH, GameMap.MAP_LENGTH];
                     // The file lists rows from top to bottom, so the first line becomes Y = 9.
                     // Each line must be at least 15 characters long.
-                    for (int i = 9; i >= 0; i--)
+                    for (int i = GameMap.MAP_LENGTH - 1; i >= 0; i--)
                     {
-                        for (int j = 0; j < 15; j++)
+                        for (int j = 0; j < GameMap.MAP_WIDTH; j++)
                         {
                             if (mapLine[j] == 'X')
                             {
@@ -2826,13 +2826,13 @@ namespace OnlineGame
             int experienceReward = 0;
             int levelBonusEx = 0;
             int totalExperienceReward = 0;
-            // Each opponent gives maxSkills (100) plus 10 per level it has above the player,
+            // Each opponent gives 100 plus 10 per level it has above the player,
             // clamped to the range 0 to 200. For example, a level-3 opponent against a level-5
             // player gives 100 - 20 = 80. An opponent ten or more levels below gives 0.
             for (int i = 0; i < compTeam.Length; i++)
             {
                 levelBonusEx = (compTeam[i].GetLevel() - playerCharacter.GetLevel()) * 10;
-                experienceReward = maxSkills + levelBonusEx;
+                experienceReward = 100 + levelBonusEx;
                 if (experienceReward > 200)
                 {
                     experienceReward = 200;
@@ -2994,10 +2994,11 @@ namespace OnlineGame
             // scan below, or the slots will not be filled.
             turnOrder = new GameCharacter[turnOrderLength + LivingCompTeamCount];
             int totalLivingCount = 0;
-            // Agility is scanned from maxSkills (100) down to 1, so faster characters act first
-            // and the player goes before opponents of equal agility. A character whose agility
-            // falls outside 1 to 100 never gets a slot, and its entry in the array stays null.
-            for (int j = MainPage.maxSkills; j > 0; j--)
+            // Agility is scanned from CharStat.MAX_VALUE (100) down to 1, so faster characters act
+            // first and the player goes before opponents of equal agility. A character whose
+            // agility falls outside 1 to 100 never gets a slot, and its entry in the array stays
+            // null.
+            for (int j = CharStat.MAX_VALUE; j > 0; j--)
             {
                 if (playerCharacter.GetAgility() == j && playerCharacter.GetCurrentHealth() > 0)
                 {
@@ -3679,9 +3680,10 @@ namespace OnlineGame
             }
             if (itemToUse.GetPoisonEffect() > 0)
             {
-                // Item effects resist on persona alone: the chance is 1 - persona / maxSkills ×
-                // 0.5. For example, 40 persona gives 0.8. Even 100 persona still leaves 0.5.
-                double poisonChance = 1 - ((double)target.GetPersona() / (double)maxSkills * 0.5);
+                // Item effects resist on persona alone: the chance is 1 - persona /
+                // CharStat.MAX_VALUE × 0.5. For example, 40 persona gives 0.8. Even 100 persona
+                // still leaves 0.5.
+                double poisonChance = 1 - ((double)target.GetPersona() / (double)CharStat.MAX_VALUE * 0.5);
                 if (rnd.NextDouble() < poisonChance)
                 {
                     target.SetPoisoned(true);
@@ -3702,7 +3704,7 @@ namespace OnlineGame
             {
                 if (itemToUse.GetPDefenseChange() < 0)
                 {
-                    double chance = 1 - ((double)target.GetPersona() / (double)maxSkills * 0.5);
+                    double chance = 1 - ((double)target.GetPersona() / (double)CharStat.MAX_VALUE * 0.5);
                     if (rnd.NextDouble() < chance)
                     {
                         target.SetPDefenseChange(itemToUse.GetPDefenseChange());
@@ -3723,7 +3725,7 @@ namespace OnlineGame
             {
                 if (itemToUse.GetMDefenseChange() < 0)
                 {
-                    double chance = 1 - ((double)target.GetPersona() / (double)maxSkills * 0.5);
+                    double chance = 1 - ((double)target.GetPersona() / (double)CharStat.MAX_VALUE * 0.5);
                     if (rnd.NextDouble() < chance)
                     {
                         target.SetMDefenseChange(itemToUse.GetMDefenseChange());

@@ -112,7 +112,7 @@ namespace OnlineGame
             pDefenseChange = 0;
             mDefenseChange = 0;
 
-            // Sized from the global skill list, unlike AI characters, which always get 100 slots.
+            // Sized from the global skill list, unlike AI characters, which always get maxSkills slots.
             skillsKnown = new bool[MainPage.skillList.Length];
             for (int i = 0; i < skillsKnown.Length; i++)
             {

@@ -44,8 +44,7 @@ namespace OnlineGame
             String returnString = "";
             decisionChance = DetermineDecisionChance();
             rndDecision = MainPage.rnd.NextDouble();
-            bool useBestMove = false;
-            useBestMove = rndDecision < decisionChance;
+            bool useBestMove = rndDecision < decisionChance;
 
             int bestHeal = GetCompHealSkill();
             if (GetHealthPercent() < lowHealth && bestHeal >= 0 && useBestMove)

@@ -122,7 +122,7 @@ namespace OnlineGame
             // the starting Life, and other Life values keep white.
             if (geombrush != null)
                 return;
-            geombrush = new OnlineGame.Drawing.Brick();;
+            geombrush = new OnlineGame.Drawing.Brick();
             geombrush.Size((float)XW * 2, (float)YW * 2);
             canvas.Children.Add(geombrush);
             geombrush.Size((float)XW * 2, (float)YW * 2);

@@ -46,8 +46,7 @@ namespace OnlineGame
             // Recomputed each turn so changes to intelligence take effect.
             decisionChance = DetermineDecisionChance();
             rndDecision = MainPage.rnd.NextDouble();
-            bool useBestMove = false;
-            useBestMove = rndDecision < decisionChance;
+            bool useBestMove = rndDecision < decisionChance;
 
             int bestHeal = GetCompHealSkill();
             if (GetHealthPercent() < lowHealth && bestHeal >= 0 && useBestMove)

@@ -27,7 +27,7 @@ namespace OnlineGame
             // with Game.error appended directly.
             if (frameCounter >= 100)
             {
-                text.Text = "FPS: " + (System.Int32)((double)frameCounter / timeSinceLastUpdate) + Game.error;
+                text.Text = "FPS: " + (System.Int32)(frameCounter / timeSinceLastUpdate) + Game.error;
                 frameCounter = 0;
                 timeSinceLastUpdate = 0;
             }

@@ -254,13 +254,13 @@ namespace OnlineGame
         {
             if (bit_cell != null && bit != null)
             {
-                bit_cell.Move((double)value,0);
+                bit_cell.Move(value,0);
                 // The sum equals the midpoint (Xmin+Xmax)/2. Any move that takes the midpoint past
                 // 0 or 800 is undone.
                 if (bit_cell.Xmin + bit_cell.Xmax / 2 - bit_cell.Xmin / 2 > 800)
-                    bit_cell.Move((double)(-value), 0);
+                    bit_cell.Move(-value, 0);
                 if (bit_cell.Xmin + bit_cell.Xmax / 2 - bit_cell.Xmin / 2 < 0)
-                    bit_cell.Move((double)(-value), 0);
+                    bit_cell.Move(-value, 0);
             }
         }
 
@@ -276,8 +276,7 @@ namespace OnlineGame
             bit_cell.Xmax = bit_cell.Xmin + 800;
             bit_cell.Ymax = bit_cell.Ymin + 150;
             world.AddCell(bit_cell);
-            WorldItem dummy = null;
-            dummy = world.CreateObj(WorldObj.aabb);
+            WorldItem dummy = world.CreateObj(WorldObj.aabb);
             dummy.pos.x = 10;
             dummy.pos.y = 10;
             dummy.XW = 10;

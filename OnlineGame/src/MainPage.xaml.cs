@@ -305,8 +305,7 @@ namespace OnlineGame
                         // Load class from 2nd line
                         currentLine = reader.ReadLine();
                         String[] tokens;
-                        String classIn = currentLine;
-                        tokens = classIn.Split(',');
+                        tokens = currentLine.Split(',');
                         // An unrecognized class name falls back to Fighter.
                         PlayerClass playerClassIn = PlayerClass.Fighter;
                         if (tokens[0].Equals("Fighter"))
@@ -328,14 +327,12 @@ namespace OnlineGame
                         int tempLevelIn = Convert.ToInt32(tokens[1]);
                         // Load experience and currency from 3rd line
                         currentLine = reader.ReadLine();
-                        classIn = currentLine;
-                        tokens = classIn.Split(',');
+                        tokens = currentLine.Split(',');
                         int experienceIn = Convert.ToInt32(tokens[0]);
                         int currencyAmountIn = Convert.ToInt32(tokens[1]);
                         // Load stats from 4h line
                         currentLine = reader.ReadLine();
-                        classIn = currentLine;
-                        tokens = classIn.Split(',');
+                        tokens = currentLine.Split(',');
                         int tempStrIn = Convert.ToInt32(tokens[0]);
                         int tempStaIn = Convert.ToInt32(tokens[1]);
                         int tempAglIn = Convert.ToInt32(tokens[2]);
@@ -350,8 +347,7 @@ namespace OnlineGame
                                                                                                          currencyAmountIn);
                         // Load Stored portrait and assign to the new character
                         currentLine = reader.ReadLine();
-                        classIn = currentLine;
-                        tokens = classIn.Split(',');
+                        tokens = currentLine.Split(',');
                         String storedPortrait = tokens[0];
                         String storedIcon = tokens[1];
                         BitmapImage storedPortraitImage = new BitmapImage(new Uri("Images/" + storedPortrait, UriKind.RelativeOrAbsolute));
@@ -362,8 +358,7 @@ namespace OnlineGame
                         currentLine = reader.ReadLine();
                         if (!currentLine.Equals("NULL"))
                         {
-                            classIn = currentLine;
-                            tokens = classIn.Split(',');
+                            tokens = currentLine.Split(',');
                             for (int i = 0; i < tokens.Length; i++)
                             {
                                 tempCharacter.AddSkill(tokens[i]);
@@ -371,8 +366,7 @@ namespace OnlineGame
                         }
                         // Get character map/position from 7th line
                         currentLine = reader.ReadLine();
-                        classIn = currentLine;
-                        tokens = classIn.Split(',');
+                        tokens = currentLine.Split(',');
                         // An unknown map ID gives a null map, which UpdateMapView then reads.
                         GameMap characterMap = GetMapWithID(tokens[0]);
                         Position characterPosition = new Position(Convert.ToInt32(tokens[1]), Convert.ToInt32(tokens[2]));
@@ -405,8 +399,7 @@ namespace OnlineGame
                         currentLine = reader.ReadLine();
                         if (!currentLine.Equals("NULL"))
                         {
-                            classIn = currentLine;
-                            tokens = classIn.Split(',');
+                            tokens = currentLine.Split(',');
                             for (int i = 0; i < tokens.Length; i++)
                             {
                                 String[] itemData = tokens[i].Split(':');
@@ -417,8 +410,7 @@ namespace OnlineGame
                         currentLine = reader.ReadLine();
                         if (!currentLine.Equals("NULL"))
                         {
-                            classIn = currentLine;
-                            tokens = classIn.Split(',');
+                            tokens = currentLine.Split(',');
                             for (int i = 0; i < tokens.Length; i++)
                             {
                                 String[] equipmentData = tokens[i].Split(':');
@@ -543,8 +535,7 @@ namespace OnlineGame
                 while (currentLine != null)
                 {
                     // Read One line and get information
-                    String tempLineIn = currentLine;
-                    tokenArray = tempLineIn.Split(',');
+                    tokenArray = currentLine.Split(',');
                     String mapName = tokenArray[0];
                     String backgroundImageURIString = "Images/Maps/" + tokenArray[1];
                     BitmapImage mapBackground = new BitmapImage(new Uri(backgroundImageURIString, UriKind.RelativeOrAbsolute));
@@ -584,8 +575,7 @@ namespace OnlineGame
                     // Load map events
                     while (mapLine != null)
                     {
-                        String tempMapLine = mapLine;
-                        tokenArray = tempMapLine.Split(',');
+                        tokenArray = mapLine.Split(',');
                         // Should always have the event type and location.
                         Position eventLocation = new Position(Convert.ToInt32(tokenArray[1]), Convert.ToInt32(tokenArray[2]));
                         // Move event
@@ -729,8 +719,7 @@ namespace OnlineGame
                 while (currentLine != null)
                 {
                     // Read One line and get information
-                    String tempLineIn = currentLine;
-                    String[] tokenArray = tempLineIn.Split(',');
+                    String[] tokenArray = currentLine.Split(',');
                     String tempNameIn = tokenArray[0];
                     int tempStrIn = Convert.ToInt32(tokenArray[1]);
                     int tempStaIn = Convert.ToInt32(tokenArray[2]);
@@ -789,7 +778,6 @@ namespace OnlineGame
                     String[] skillStringArray = tokenArray[13].Split('.');
                     for (int j = 0; j < skillStringArray.Length; j++)
                     {
-                        String tempAddSkillIn = skillStringArray[j];
                         opponentList[i].AddSkill(skillStringArray[j]);
                     }
                     // Finally, determine the character's level based on their stats and skills known.
@@ -1854,7 +1842,7 @@ namespace OnlineGame
             if (!errorsFound)
             {
                 String className = NewCharacterClassSelectionComboBox.SelectedValue.ToString();
-                PlayerCharacter createdCharacter = CreateNewCharacter(className); ;
+                PlayerCharacter createdCharacter = CreateNewCharacter(className);
                 if (createdCharacter != null)
                 {
                     playerCharacter = createdCharacter;
@@ -1896,8 +1884,7 @@ namespace OnlineGame
             {
                 StreamReader reader = new StreamReader(Application.GetResourceStream(levelTemplateURI).Stream);
                 String currentLine = reader.ReadLine();
-                String characterGenerationString = currentLine;
-                String[] tokenArray = characterGenerationString.Split(',');
+                String[] tokenArray = currentLine.Split(',');
                 int strValueIn = Convert.ToInt32(tokenArray[1]);
                 int staValueIn = Convert.ToInt32(tokenArray[2]);
                 int aglValueIn = Convert.ToInt32(tokenArray[3]);
@@ -1923,8 +1910,7 @@ namespace OnlineGame
                 String[] equipmentTokens;
                 while (currentLine != null)
                 {
-                    String equipmentLine = currentLine;
-                    equipmentTokens = equipmentLine.Split(',');
+                    equipmentTokens = currentLine.Split(',');
                     // NewCharacterEquipment.txt has one line per class: the class name, then names
                     // of equipment that is added once and equipped.
                     if (equipmentTokens[0].ToString().Equals(classNameIn))
@@ -2369,9 +2355,8 @@ namespace OnlineGame
             UpdateCombatDisplay();
             // Combat runs on its own thread so that the UI thread stays free to take the button
             // clicks PlayerTurn polls for.
-            ThreadStart newThread = new ThreadStart(CombatLoop);
-            Thread thread1 = new Thread(newThread);
-            thread1.Start();
+            Thread combatThread = new Thread(new ThreadStart(CombatLoop));
+            combatThread.Start();
         }
         public string GetPlayerCommand()
         {
@@ -2790,7 +2775,7 @@ namespace OnlineGame
                 playerCharacter.SetCurrentMagic(playerCharacter.GetMaxMagic());
                 // A defeat costs half the current experience, rounded down. For example, 151
                 // experience loses 75.
-                playerCharacter.RemoveExperience((int)playerCharacter.GetCurrentExperience() / 2);
+                playerCharacter.RemoveExperience(playerCharacter.GetCurrentExperience() / 2);
             }
             // Sets the game back to pre combat mode
             playerCharacter.SetDefending(false);

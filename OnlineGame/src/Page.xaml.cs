@@ -179,8 +179,8 @@ namespace OnlineGame
             
             translate.X = (ActualWidth - (800 * sc)) / 2;
 			translate.Y = (ActualHeight - (600 * sc)) / 2;
-			scale.ScaleX = (double)sc;
-			scale.ScaleY = (double)sc;
+			scale.ScaleX = sc;
+			scale.ScaleY = sc;
 
 
 			h = (float)(this.ActualHeight / 600);
@@ -192,8 +192,8 @@ namespace OnlineGame
             
             gamecanvas_translate.X = (ActualWidth - (800 * sc)) / 2;
 			gamecanvas_translate.Y = (ActualHeight - (600 * sc)) / 2;
-			gamecanvas_scale.ScaleX = (double)sc;
-			gamecanvas_scale.ScaleY = (double)sc;
+			gamecanvas_scale.ScaleX = sc;
+			gamecanvas_scale.ScaleY = sc;
             
             h = (float)(this.ActualHeight / 600);
 			w = (float)(this.ActualWidth / 800);
@@ -204,8 +204,8 @@ namespace OnlineGame
             
             bgcanvas_translate.X = (ActualWidth - (800 * sc)) / 2;
 			bgcanvas_translate.Y = (ActualHeight - (600 * sc)) / 2;
-			bgcanvas_scale.ScaleX = (double)sc;
-			bgcanvas_scale.ScaleY = (double)sc;
+			bgcanvas_scale.ScaleX = sc;
+			bgcanvas_scale.ScaleY = sc;
 
 			game.ScreenWidth = (int)ActualWidth;
 

@@ -258,8 +258,7 @@ namespace OnlineGame
         /// unknown name throws.
         /// </summary>
         public int GetEquipmentQuantity(Equipment equipmentIn)
-        { int index = GetEquipmentQuantity(GetEquipmentWithName(equipmentIn.GetItemName()));
-            return index; }
+        { return GetEquipmentQuantity(GetEquipmentWithName(equipmentIn.GetItemName())); }
 
         //checks to see if there is at least 1 of a given equip
         public bool HasEquipment(int equipIndex)
@@ -449,8 +448,7 @@ namespace OnlineGame
 
         public int GetItemQuantity(Item itemIn)
         {
-            int index = GetItemQuantity(GetItemWithName(itemIn.GetItemName()));
-            return index;
+            return GetItemQuantity(GetItemWithName(itemIn.GetItemName()));
         }
         
         //determines if player has item type at a given location by seeing if the value is greater than 0

@@ -66,7 +66,7 @@ namespace OnlineGame
         {
             // Bounds, bricks and other prizes are ignored, so prizes pass through them; only the
             // paddle stops a prize.
-            switch ((WorldObj)StatObj.Obj)
+            switch (StatObj.Obj)
             {
                 case WorldObj.bound:
                 case WorldObj.prize:

@@ -42,8 +42,6 @@ namespace Physics
         /// </summary>
         public override void CollideVsTile(WorldItem StatObj)
         {
-            int SubObject = 0;
-
             if ((Visible) && (StatObj.Visible))
             {
                 if (this.World != StatObj.World)
@@ -53,7 +51,6 @@ namespace Physics
                         foreach (WorldItem childItem in this)
                         {
                             childItem.CollideVsTile(StatObj);
-                            SubObject++;
                         }
                         return;
                     }
@@ -62,7 +59,6 @@ namespace Physics
                         foreach (WorldItem childItem in this)
                         {
                             childItem.CollideVsTile(StatObj);
-                            SubObject++;
                         }
                         return;
                     }
@@ -119,7 +115,6 @@ namespace Physics
             foreach (WorldItem childItem in this)
             {
                 childItem.CollideVsTile(StatObj);
-                SubObject++;
             }
         }
 

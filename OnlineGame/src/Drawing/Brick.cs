@@ -115,7 +115,7 @@ namespace OnlineGame.Drawing
             if (glow.Visibility == Visibility.Visible)
             {
                 // For glow_time 30 the opacity is 0.5; it hides once the counter reaches 0.
-                glow.SetValue(Control.OpacityProperty, (double)glow_time / 60.0);
+                glow.SetValue(Control.OpacityProperty, glow_time / 60.0);
                 glow_time--;
                 if(glow_time <= 0)
                     glow.Visibility = Visibility.Collapsed;

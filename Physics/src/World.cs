@@ -291,60 +291,60 @@ namespace Physics
     /// Each offset is drawn from -3 to 3, so the three particles appear within 6 units of the point
     /// and start with up to 1.5 units of speed per axis.
     /// </summary>
-    public virtual void ShowParticles(int p, int p_2, byte r, byte g, byte b, int rad)
+    public virtual void ShowParticles(int posX, int posY, byte r, byte g, byte b, int rad)
     {
       // Particles must have been filled through AddParticles before this is called, or the call
       // fails on null.
       double x = (random.NextDouble() - 0.5) * 6;
       double y = (random.NextDouble() - 0.5) * 6;
-      Particles.Show(p + x * 2, p_2 + y * 2, x / 2, y / 2, r, g, b, rad);
+      Particles.Show(posX + x * 2, posY + y * 2, x / 2, y / 2, r, g, b, rad);
       x = (random.NextDouble() - 0.5) * 6;
       y = (random.NextDouble() - 0.5) * 6;
-      Particles.Show(p + x * 2, p_2 + y * 2, x / 2, y / 2, r, g, b, rad);
+      Particles.Show(posX + x * 2, posY + y * 2, x / 2, y / 2, r, g, b, rad);
       x = (random.NextDouble() - 0.5) * 6;
       y = (random.NextDouble() - 0.5) * 6;
-      Particles.Show(p + x * 2, p_2 + y * 2, x / 2, y / 2, r, g, b, rad);
+      Particles.Show(posX + x * 2, posY + y * 2, x / 2, y / 2, r, g, b, rad);
     }
 
     /// <summary>
     /// The particles start at the point itself with up to 3 units of speed per axis and radius 4.
     /// </summary>
-    public virtual void ShowParticles(int p, int p_2, byte r, byte g, byte b)
+    public virtual void ShowParticles(int posX, int posY, byte r, byte g, byte b)
     {
       double x = (random.NextDouble() - 0.5) * 6;
       double y = (random.NextDouble() - 0.5) * 6;
-      Particles.Show(p, p_2, x, y, r, g, b, 4);
+      Particles.Show(posX, posY, x, y, r, g, b, 4);
       x = (random.NextDouble() - 0.5) * 6;
       y = (random.NextDouble() - 0.5) * 6;
-      Particles.Show(p, p_2, x, y, r, g, b, 4);
+      Particles.Show(posX, posY, x, y, r, g, b, 4);
       x = (random.NextDouble() - 0.5) * 6;
       y = (random.NextDouble() - 0.5) * 6;
-      Particles.Show(p, p_2, x, y, r, g, b, 4);
+      Particles.Show(posX, posY, x, y, r, g, b, 4);
     }
 
     /// <summary>
     /// Six particles are shown from the short-lived pool; Particles2 must not be null.
     /// </summary>
-    public virtual void ShowParticles2(int p, int p_2, byte r, byte g, byte b)
+    public virtual void ShowParticles2(int posX, int posY, byte r, byte g, byte b)
     {
       double x = (random.NextDouble() - 0.5) * 6;
       double y = (random.NextDouble() - 0.5) * 6;
-      Particles2.Show(p, p_2, x, y, r, g, b);
+      Particles2.Show(posX, posY, x, y, r, g, b);
       x = (random.NextDouble() - 0.5) * 6;
       y = (random.NextDouble() - 0.5) * 6;
-      Particles2.Show(p, p_2, x, y, r, g, b);
+      Particles2.Show(posX, posY, x, y, r, g, b);
       x = (random.NextDouble() - 0.5) * 6;
       y = (random.NextDouble() - 0.5) * 6;
-      Particles2.Show(p, p_2, x, y, r, g, b);
+      Particles2.Show(posX, posY, x, y, r, g, b);
       x = (random.NextDouble() - 0.5) * 6;
       y = (random.NextDouble() - 0.5) * 6;
-      Particles2.Show(p, p_2, x, y, r, g, b);
+      Particles2.Show(posX, posY, x, y, r, g, b);
       x = (random.NextDouble() - 0.5) * 6;
       y = (random.NextDouble() - 0.5) * 6;
-      Particles2.Show(p, p_2, x, y, r, g, b);
+      Particles2.Show(posX, posY, x, y, r, g, b);
       x = (random.NextDouble() - 0.5) * 6;
       y = (random.NextDouble() - 0.5) * 6;
-      Particles2.Show(p, p_2, x, y, r, g, b);
+      Particles2.Show(posX, posY, x, y, r, g, b);
     }
 
     public virtual void SetSize(int Xmin, int Ymin, int Xmax, int Ymax)

@@ -250,17 +250,17 @@ namespace OnlineGame
         {
         }
 
-        public void BitMove(int value,int value2)
+        public void BitMove(int dx,int dy)
         {
             if (bit_cell != null && bit != null)
             {
-                bit_cell.Move(value,0);
+                bit_cell.Move(dx,0);
                 // The sum equals the midpoint (Xmin+Xmax)/2. Any move that takes the midpoint past
                 // 0 or 800 is undone.
                 if (bit_cell.Xmin + bit_cell.Xmax / 2 - bit_cell.Xmin / 2 > 800)
-                    bit_cell.Move(-value, 0);
+                    bit_cell.Move(-dx, 0);
                 if (bit_cell.Xmin + bit_cell.Xmax / 2 - bit_cell.Xmin / 2 < 0)
-                    bit_cell.Move(-value, 0);
+                    bit_cell.Move(-dx, 0);
             }
         }
 

@@ -189,7 +189,7 @@ namespace OnlineGame
                                     skillIndex = GetCompHealSkill();
                                     // Self-heal at 50% health is looser than the lowHealth check
                                     // made at the start.
-                                    if (GetHealthPercent() < .50f && skillIndex >= 0 && useBestMove == true)
+                                    if (GetHealthPercent() < halfHealth && skillIndex >= 0 && useBestMove == true)
                                     {
                                         //low on health
                                         combatEvent = MainPage.UseSkill(MainPage.skillList[skillIndex], this, this);

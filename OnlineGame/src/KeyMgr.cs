@@ -42,7 +42,7 @@ namespace OnlineGame
 
         public static void ClearKeyPresses()
         {
-            for (int i = 0; i < 255; i++)
+            for (int i = 0; i < _keys.Length; i++)
                 _keys[i] = false;
 
             _mouse = false;
